@@ -51,23 +51,23 @@ public class CameraScript : MonoBehaviour
     }
 
     /// <summary>
-    /// A bound of exactly zero counts as unset, so a player standing on x or z of zero can be
-    /// skipped when finding the extremes.
+    /// The first player seen sets each bound, so the bounds are those of the players seen in this
+    /// frame, whatever their values.
     /// </summary>
     private void CenterCamera() {
         foreach(GameObject go in goPlayer) {
             Vector3 posHold = go.transform.position;
 
-            if(maxX == 0) maxX = posHold.x;
+            if(go == goPlayer[0]) maxX = posHold.x;
             else if(posHold.x > maxX) maxX = posHold.x;
 
-            if(maxZ == 0) maxZ = posHold.z;
+            if(go == goPlayer[0]) maxZ = posHold.z;
             else if(posHold.z > maxZ) maxZ = posHold.z;
 
-            if(minX == 0) minX = posHold.x;
+            if(go == goPlayer[0]) minX = posHold.x;
             else if(posHold.x < minX) minX = posHold.x;
 
-            if(minZ == 0) minZ = posHold.z;
+            if(go == goPlayer[0]) minZ = posHold.z;
             else if(posHold.z < minZ) minZ = posHold.z;
         }
 

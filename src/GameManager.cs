@@ -29,10 +29,11 @@ public class GameManager : MonoBehaviour
 
         humans = new List<Human>();
         zombieList = new List<GameObject>();
-        newSpawnZ.y = 1;
+        newSpawnZ = new Vector3(0, 1, 0);
+        index = 0;
+        spawnNewZ = false;
 
-        // Two zombies are spawned at the start, at newSpawnZ, which only has its height set to 1
-        // at this point.
+        // Two zombies are spawned at the start, from the first prefab at (0, 1, 0).
         SpawnZombie();
         SpawnZombie();
     }

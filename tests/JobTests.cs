@@ -210,11 +210,11 @@ public class JobTests
     {
         Start();
         var start = Scenes.cam.transform.position;
-        Zombie(0).transform.position = new Vector3(-6, 1, -14);
-        Zombie(1).transform.position = new Vector3(14, 1, 14);
+        Zombie(0).transform.position = new Vector3(0, 1, -14);
+        Zombie(1).transform.position = new Vector3(16, 1, 12);
         Play("4");
         var at = Scenes.cam.transform.position;
-        Assert.Equal((4f, 30f, 0f, 24f), (MathF.Round(at.x), MathF.Round(at.y), MathF.Round(at.z), MathF.Round(Scenes.cam.orthographicSize)));
+        Assert.Equal((8f, 30f, -1f, 21f), (MathF.Round(at.x), MathF.Round(at.y), MathF.Round(at.z), MathF.Round(Scenes.cam.orthographicSize)));
         Zombie(0).health = Zombie(1).health = 0;
         Play("1.1");
         Assert.Equal(start, Scenes.cam.transform.position);
@@ -228,6 +228,8 @@ public class JobTests
         Play("0.1 R");
         Play("0.1");
         Assert.Same(first, Scenes.manager);
+        Play("1 Horizontal=1");
+        Convert();
         Lose();
         Play("0.1 R");
         Assert.True(GameManager.gameOver);
@@ -236,5 +238,6 @@ public class JobTests
         Assert.False(GameManager.gameOver);
         Assert.Equal("2", Scenes.manager.amountLabel.text);
         Assert.False(Scenes.ui.outro.gameObject.activeSelf);
+        Assert.All(GameManager.zombieList, z => Assert.Equal((new Vector3(0, 1, 0), 30f), (z.transform.position, z.GetComponent<ZombieScript>().maxHealth)));
     }
 }
