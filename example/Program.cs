@@ -42,14 +42,14 @@ public static class Scenes
         cam.transform.position = new Vector3(0, 30, 0);
         var follow = cam.gameObject.AddComponent<CameraScript>();
         (follow.cam, follow.cameraHeight, follow.speed) = (cam, 30, 2);
-        Prefab(false, "Arena", 20, true).AddComponent<ArenaScript>();
+        Body(false, "Arena", 20, true).AddComponent<ArenaScript>();
         ui = new GameObject().AddComponent<UIScript>();
         (ui.intro, ui.outro, ui.introDuration) = (new GameObject().AddComponent<Image>(), new GameObject().AddComponent<Image>(), 2);
 
         var splatter = new GameObject(prefab: true) { tag = "Splatter" };
         splatter.transform.rotation = Quaternion.Euler(new Vector3(90, 0, 0));
         splatter.AddComponent<Decay>();
-        var puke = Prefab(true, "Puke", 0.05f, false);
+        var puke = Body(true, "Puke", 0.05f, false);
         var pukeScript = puke.AddComponent<PukeScript>();
         (pukeScript.contactSprites, pukeScript.dmg) = (new[] { splatter }, 1);
         puke.AddComponent<Rigidbody>();
@@ -79,7 +79,7 @@ public static class Scenes
         return zombie;
     }
 
-    static GameObject Prefab(bool prefab, string tag, float radius, bool trigger)
+    static GameObject Body(bool prefab, string tag, float radius, bool trigger)
     {
         var made = new GameObject(prefab) { tag = tag };
         var collider = made.AddComponent<Collider>();
@@ -90,7 +90,7 @@ public static class Scenes
     // A sprite prefab, turned flat to the camera above.
     static GameObject Sprite(string tag)
     {
-        var sprite = Prefab(true, tag, 0.5f, true);
+        var sprite = Body(true, tag, 0.5f, true);
         sprite.transform.rotation = Quaternion.Euler(new Vector3(90, 0, 0));
         sprite.AddComponent<KeepSpriteStraight>();
         sprite.AddComponent<Animator>();
