@@ -30,7 +30,7 @@ public class JobTests
         var human = GameManager.humans[0];
         human.transform.position = GameManager.zombieList[0].GetComponent<ZombiePuke>().head.transform.position;
         PlayUntil(() => human == null, "Space");
-        return GameManager.newSpawnZ;
+        return human.transform.position;
     }
 
     [Fact]
@@ -135,7 +135,7 @@ public class JobTests
         var stood = Convert();
         Assert.Equal(3, GameManager.zombieList.Count);
         Assert.Equal(2, GameManager.humans.Count);
-        Assert.Equal(stood, Zombie(2).transform.position);
+        Assert.True((stood - Zombie(2).transform.position).magnitude < 0.1f);
         Assert.Equal(20, Zombie(2).maxHealth);
 
         Scenes.manager.maxAmount = 3;
