@@ -25,7 +25,7 @@ public class ArenaScript : MonoBehaviour
             Destroy(other.gameObject, 1f);
             // The zombie is taken out of the list at once, so the counter and game-over check see
             // it gone before the object is destroyed.
-            GameManager.zombieList.RemoveAt(GameManager.zombieList.IndexOf(other.gameObject));
+            GameManager.zombieList.Remove(other.gameObject);
         }
     }
 }

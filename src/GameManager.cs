@@ -48,12 +48,12 @@ public class GameManager : MonoBehaviour
                 SpawnHuman();
             }
         }
-        // At most one conversion is handled per frame, and none is handled while the zombie count
-        // is at maxAmount.
+        // At most one conversion is handled per frame, and one made while the zombie count is at
+        // maxAmount is dropped.
         if(spawnNewZ && zombieList.Count < maxAmount) {
             SpawnZombie();
-            spawnNewZ = false;
         }
+        spawnNewZ = false;
 
         // Once this is set it stays true until a scene reload, so R restarts only after every
         // zombie is lost.
