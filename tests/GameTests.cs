@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job of ../shared/jobs.md, played through the example's scenes.
-public class JobTests
+// The game played through the example's scenes.
+public class GameTests
 {
     static void Start(string scene = "ZombieMain")
     {
@@ -34,7 +34,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job01_IntroVideoPlaysThenZombieMainLoads()
+    public void IntroVideoPlaysThenZombieMainLoads()
     {
         Start("Intro");
         Play("2.9");
@@ -44,7 +44,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_IntroImageHidesAfterIntroDurationAndOutroShowsAtGameOver()
+    public void IntroImageHidesAfterIntroDurationAndOutroShowsAtGameOver()
     {
         Start();
         Play("1.9");
@@ -58,7 +58,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_GameStartsWithTwoZombiesCounted()
+    public void GameStartsWithTwoZombiesCounted()
     {
         Start();
         Play("0.1");
@@ -67,7 +67,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_AWaveOfHumansSpawnsAtSpawnPointsAndWalksToLivingZombies()
+    public void AWaveOfHumansSpawnsAtSpawnPointsAndWalksToLivingZombies()
     {
         Start();
         Play("0.02");
@@ -82,7 +82,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_InputMovesEveryZombieAtItsOwnSpeedAndAStunnedOneStops()
+    public void InputMovesEveryZombieAtItsOwnSpeedAndAStunnedOneStops()
     {
         Start();
         Play("1 Horizontal=1 Vertical=-0.5");
@@ -99,7 +99,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_SpritesStayFlatFlipWithMotionAndTheAnimatorFollows()
+    public void SpritesStayFlatFlipWithMotionAndTheAnimatorFollows()
     {
         Start();
         var zombie = GameManager.zombieList[0];
@@ -114,7 +114,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_HoldingSpaceThrowsAimedPukeFromEachHeadAndTheArrowFollows()
+    public void HoldingSpaceThrowsAimedPukeFromEachHeadAndTheArrowFollows()
     {
         Start();
         Play("0.5 Space HorizontalPuke=1");
@@ -128,7 +128,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_PukeConvertsAHumanIntoAZombieOfItsIndexOnlyUnderMaxAmount()
+    public void PukeConvertsAHumanIntoAZombieOfItsIndexOnlyUnderMaxAmount()
     {
         Start();
         Play("0.02");
@@ -146,7 +146,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_PukeOnTheGroundLeavesASplatterAndGoesHalfASecondLater()
+    public void PukeOnTheGroundLeavesASplatterAndGoesHalfASecondLater()
     {
         Start();
         Play("0.02");
@@ -163,7 +163,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_DecayRemovesItsObjectAfterTenToFifteenSeconds()
+    public void DecayRemovesItsObjectAfterTenToFifteenSeconds()
     {
         Start();
         var splatter = new GameObject();
@@ -175,7 +175,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_AZombieRotsShowsItOnItsShadowAndDiesAtZero()
+    public void AZombieRotsShowsItOnItsShadowAndDiesAtZero()
     {
         Start();
         Play("1");
@@ -192,7 +192,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_AZombieLeavingTheArenaIsStunnedElectrocutedAndRemoved()
+    public void AZombieLeavingTheArenaIsStunnedElectrocutedAndRemoved()
     {
         Start();
         var zombie = Zombie(0);
@@ -206,7 +206,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_TheCameraFramesTheHordeAndSnapsBackWhenNoneIsLeft()
+    public void TheCameraFramesTheHordeAndSnapsBackWhenNoneIsLeft()
     {
         Start();
         var start = Scenes.cam.transform.position;
@@ -221,7 +221,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_WithNoZombieLeftTheGameIsOverAndLettingGoOfRRestartsIt()
+    public void WithNoZombieLeftTheGameIsOverAndLettingGoOfRRestartsIt()
     {
         Start();
         var first = Scenes.manager;
